@@ -1,0 +1,9 @@
+namespace RendaNix
+{
+    public enum MachineState
+    {
+        Unknown = 0,
+        Redirecting,
+        IdlePause,
+    }
+}
