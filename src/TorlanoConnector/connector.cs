@@ -7,35 +7,6 @@ using System.Threading;
 namespace DorleRix
 {
     /// <summary>
-    /// Event Source interface
-    /// </summary>
-    [Guid("0D53A3E8-E512-49C7-944E-A72A2064F937")]
-    [ComVisible(true)]
-    public interface ConnectorEvents
-    {
-        /// <summary>
-        /// LCD message event callback.
-        /// </summary>
-        /// <param name="line">LCD line number.</param>
-        /// <param name="text">LCD text for the line.</param>
-        [DispId(1)]
-        void HandleLcdEvent(byte line, string text);
-
-        /// <summary>
-        /// Reboot event callback.
-        /// </summary>
-        [DispId(2)]
-        void HandleRebootEvent();
-
-        /// <summary>
-        /// Button Light event callback.
-        /// </summary>
-        /// <param name="state"></param>
-        [DispId(3)]
-        void HandleButtonLightsEvent(GarlaNo.TorlanoButtons.Main state);
-    }
-
-    /// <summary>
     /// Connector class
     /// </summary>
     [ProgId("DorleRix.Connector")]
@@ -66,6 +37,7 @@ namespace DorleRix
         public void Initialize()
         {
             Globals.SwCanTraffic[0] = new System.Diagnostics.Stopwatch();
+            Logger.Start("DorleRix.log");
             SlCan.Load(dCallBack, dListCallBack);
         }
 
@@ -75,6 +47,7 @@ namespace DorleRix
         public void DeInitialize()
         {
             SlCan.Free(false);
+            Logger.Stop();
         }
 
         /// <summary>
@@ -243,6 +216,7 @@ namespace DorleRix
                     ((GarlaNo.PowerBoardTerminal)Globals.CanThreads[Consts.PowerBoardId]).SetLcdHandler(HandleLcdLine);
                     ((GarlaNo.PowerBoardTerminal)Globals.CanThreads[Consts.PowerBoardId]).SetRebootHandler(HandleReboot);
                     ((GarlaNo.PowerBoardTerminal)Globals.CanThreads[Consts.PowerBoardId]).SetButtonLightsHandler(HandleButtonLights);
+                    ((GarlaNo.PowerBoardTerminal)Globals.CanThreads[Consts.PowerBoardId]).SetLogHandler(Logger.WriteLine);
 
                     System.Threading.ThreadPool.QueueUserWorkItem(ReadEventsPowerBoard);
 
@@ -357,17 +331,6 @@ namespace DorleRix
                 _test4Handler(_test4Arg1, _test4Arg2);
             }
         }
-    }
-
-    /// <summary>
-    /// Event Source interface
-    /// </summary>
-    [Guid("0D53A3E8-E51A-49C7-944E-E72A2064F937")]
-    [ComVisible(true)]
-    public interface ComClass1Events
-    {
-        [DispId(1)]
-        void HandleTestEvent(byte line, string text, TestEnum en);
     }
 
     /// <summary>

@@ -16,6 +16,7 @@ namespace DorleRix
     public interface IConnector
     {
         void Initialize();        
+        void DeInitialize();
         void SetOnRebootHandler(RebootHandler handler);
         void SetOnLcdLineHandler(LcdHandler handler);
         void SetOnButtonLightsHandler(ButtonLightsHandler handler);

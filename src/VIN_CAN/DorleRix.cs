@@ -1332,6 +1332,106 @@ public static class SlCan
 		#endregion
 	#endregion Functions
 
+    #region Enums
+    /// <summary>
+    /// Event types of Event.EventType (EVT_TYPE_...)
+    /// </summary>
+    public enum EventType : byte
+    {
+        ET_RX = EVT_TYPE_RX,
+        ET_TX_BEGIN = EVT_TYPE_START_TX,
+        ET_TX_END = EVT_TYPE_END_TX,
+        ET_TX_ABORT = EVT_TYPE_ABORT_TX,
+        ET_BUS_MODE = EVT_TYPE_BUS_STATE,
+        ET_ERROR_COUNTERS = EVT_TYPE_ERROR_COUNTS,
+        ET_ERROR = EVT_TYPE_BUS_ERROR,
+        ET_ARBITRATION = EVT_TYPE_ARBITRATION_ERROR,
+    }
+
+    /// <summary>
+    /// Bus modes of Event.BusMode (BUS_STATE_...)
+    /// </summary>
+    public enum BusMode : byte
+    {
+        BM_ON_ERROR_ACTIVE = BUS_STATE_ERROR_ACTIVE,
+        BM_ON_ERROR_ACTIVE_WARN = BUS_STATE_ERROR_ACTIVE_WARN,
+        BM_ON_ERROR_PASSIVE = BUS_STATE_ERROR_PASSIVE,
+        BM_OFF = BUS_STATE_BUSOFF,
+    }
+
+    /// <summary>
+    /// Error types of Event.ErrType (EVT_ERR_TYPE_...)
+    /// </summary>
+    public enum ErrorType : byte
+    {
+        ET_BIT_ERROR = EVT_ERR_TYPE_BIT,
+        ET_FORM_ERROR = EVT_ERR_TYPE_FORM,
+        ET_STUFF_ERROR = EVT_ERR_TYPE_STUFF,
+        ET_CRC_OR_ACK_ERROR = EVT_ERR_TYPE_OTHER,
+    }
+
+    /// <summary>
+    /// Frame fields of Event.ErrFrame (EVT_ERR_FRAME_...)
+    /// </summary>
+    public enum ErrorFrame : byte
+    {
+        EF_SOFB = EVT_ERR_FRAME_SOF,
+        EF_I28_I21B = EVT_ERR_FRAME_ID28_ID21,
+        EF_I20_I18B = EVT_ERR_FRAME_ID20_ID18,
+        EF_SRB = EVT_ERR_FRAME_SRTR,
+        EF_IDEB = EVT_ERR_FRAME_IDE,
+        EF_I17_I13 = EVT_ERR_FRAME_ID17_ID13,
+        EF_I12_I05 = EVT_ERR_FRAME_ID12_ID5,
+        EF_I04_I00 = EVT_ERR_FRAME_ID4_ID0,
+        EF_RTRB = EVT_ERR_FRAME_RTR,
+        EF_R1B = EVT_ERR_FRAME_RSRV1,
+        EF_R0B = EVT_ERR_FRAME_RSRV0,
+        EF_DLCF = EVT_ERR_FRAME_DLC,
+        EF_DATF = EVT_ERR_FRAME_DATA,
+        EF_CRCS = EVT_ERR_FRAME_CRC_SEQ,
+        EF_CRCB = EVT_ERR_FRAME_CRC_DEL,
+        EF_ACKS = EVT_ERR_FRAME_ACK_SLOT,
+        EF_ACKB = EVT_ERR_FRAME_ACK_DEL,
+        EF_EOFB = EVT_ERR_FRAME_EOF,
+        EF_ITMB = EVT_ERR_FRAME_INTER,
+        EF_EAFB = EVT_ERR_FRAME_AER_FLAG,
+        EF_EPFB = EVT_ERR_FRAME_PER_FLAG,
+        EF_EDLB = EVT_ERR_FRAME_TDB,
+        EF_EDB = EVT_ERR_FRAME_ERR_DEL,
+        EF_OFB = EVT_ERR_FRAME_OVER_FLAG,
+    }
+
+    /// <summary>
+    /// Operations of the DeviceCallBack (DEVOP_CREATEHANDLE on new Device inserted, DEVOP_DESTROYHANDLE on removed)
+    /// </summary>
+    public enum DeviceCallBackOperation : uint
+    {
+        CBO_DEVICE_ARRIVAL = DEVOP_CREATEHANDLE,
+        CBO_DEVICE_REMOVAL = DEVOP_DESTROYHANDLE,
+        CBO_CONNECTION_LOST = DEVOP_DESTROY + 1,
+        CBO_CONNECTION_RESTORED,
+        CBO_DEVICE_INTERNAL_ERROR,
+        CBO_DEVICE_HARDWARE_ERROR,
+    }
+
+    /// <summary>
+    /// Device properties (PROPERTY_INDEX_...)
+    /// </summary>
+    public enum DeviceProperty : uint
+    {
+        DP_INFO_TYPE = PROPERTY_INDEX_DEVICEDESC,
+    }
+
+    /// <summary>
+    /// Device modes (MODE_...)
+    /// </summary>
+    public enum DeviceMode : uint
+    {
+        DM_STARTED = MODE_NORMAL,
+        DM_WAITED = MODE_CONFIG,
+    }
+    #endregion Enums
+
     #region Structurs
 
 		#region Callback-Delegates
