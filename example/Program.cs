@@ -27,13 +27,14 @@ namespace DorleRixExample
 
             // Each input line "<Main> <Service>" presses buttons, e.g. "LeftButton_01 None".
             string input;
+            TorlanoButtons.Main main;
+            TorlanoButtons.Service service;
             while ((input = Console.ReadLine()) != null)
             {
                 string[] buttons = input.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-                if (buttons.Length == 2)
+                if (buttons.Length == 2 && Enum.TryParse(buttons[0], out main) && Enum.TryParse(buttons[1], out service))
                 {
-                    connector.DoButtonPress((TorlanoButtons.Main)Enum.Parse(typeof(TorlanoButtons.Main), buttons[0]),
-                        (TorlanoButtons.Service)Enum.Parse(typeof(TorlanoButtons.Service), buttons[1]));
+                    connector.DoButtonPress(main, service);
                 }
             }
 

@@ -27,7 +27,7 @@ namespace RendaNix
                     _file.Close();
                 }
 
-                lock (_file)
+                lock (_filePowerBoard)
                 {
                     if (_filePowerBoard != null)
                     {
@@ -35,7 +35,7 @@ namespace RendaNix
                     }
                 }
 
-                lock (_file)
+                lock (_fileUIBoard)
                 {
                     if (_fileUIBoard != null)
                     {

@@ -62,13 +62,13 @@ namespace RendaNix
 
             for (int i = 0; i < 8; i++)
             {
-                if (index >= str.Length)
-                    return;
-
                 while (index < str.Length && str[index] == ' ')
                 {
                     index++;
                 }
+
+                if (index >= str.Length)
+                    return;
 
                 Data[i] = Byte.Parse(str.Substring(index, StrDataEnd(str, index)), System.Globalization.NumberStyles.HexNumber);
 
@@ -86,7 +86,7 @@ namespace RendaNix
         {
             int end = pos;
 
-            while (str[end] == ' ') end++;
+            while (str.Length > end && str[end] == ' ') end++;
 
             while (str.Length > end && str[end] != ' ' && str[end] != ',' && str[end] != ' ') end++;
 
@@ -102,6 +102,7 @@ namespace RendaNix
             SlCan.Event res = new SlCan.Event();
 
             res.ID = ID;
+            res.Info = Info;
             res.EventType = 0;
             res.DataCount = (byte)DataCount;
 
@@ -575,9 +576,9 @@ namespace RendaNix
             t /= 1000;
             str = string.Format("{0:d3}.{1:s}", t % 1000, str);
             t /= 1000;
-            str = string.Format("{0:d3}.{1:s}", t % 600, str);
+            str = string.Format("{0:d3}.{1:s}", t % 60, str);
             t /= 60;
-            str = string.Format("{0:d2}:{1:s}", t % 600, str);
+            str = string.Format("{0:d2}:{1:s}", t % 60, str);
             t /= 60;
             str = string.Format("{0:d}:{1:s}", t, str);
 

@@ -41,11 +41,11 @@ namespace RendaNix
 
                 if (pko.Count > 0)
                 {
-                    Byte Result;
-                    if (SlCan.DeviceWriteMessages(Globals.hDevices[this.id], pko.ToArray(), (uint)pko.Count, out Result) == false || Result != 0)
+                    Byte[] Result = new Byte[pko.Count];
+                    if (SlCan.DeviceWriteMessages(Globals.hDevices[this.id], pko.ToArray(), (uint)pko.Count, Result) == false || Array.Exists(Result, r => r != 0))
                     {
                         Thread.Sleep(50);
-                        SlCan.DeviceWriteMessages(Globals.hDevices[this.id], pko.ToArray(), (uint)pko.Count, out Result);
+                        SlCan.DeviceWriteMessages(Globals.hDevices[this.id], pko.ToArray(), (uint)pko.Count, Result);
                     }
 
                     this.TraceTx(pko.ToArray(), (uint)pko.Count);

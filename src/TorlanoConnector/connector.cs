@@ -232,6 +232,7 @@ namespace DorleRix
             }
             catch (Exception)
             {
+                SlCan.DeviceClose(Globals.hDevices[Consts.PowerBoardId]);
                 return false;
             }
 

@@ -706,7 +706,7 @@ public static class SlCan
 		/// </param>
 		/// <returns>Previous Context
 		/// </returns>
-		[DllImport("slcan.dll", EntryPoint = "Slcan_DeviceSetContext", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
+		[DllImport("slcan.dll", EntryPoint = "SlCan_DeviceSetContext", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 		public static extern IntPtr DeviceSetContext(IntPtr hDevice,
 			IntPtr pBuf,
 			uint dwBufSize);
@@ -1191,7 +1191,7 @@ public static class SlCan
 		public static extern bool DeviceWriteMessages(IntPtr hDevice,
 				[In][Out] Message[] pMsg,
 				UInt32 dwCount,
-				[Out] out byte pbStatus);
+				[Out] byte[] pbStatus);
 
 		/// <summary>
 		/// Read CAN-Messages
@@ -1252,7 +1252,7 @@ public static class SlCan
 		public static extern bool DeviceWriteMessagesEx(IntPtr hDevice,
 				[In][Out] TxMessage[] pMsg,
 				UInt32 dwCount,
-				[Out] out byte pbStatus,
+				[Out] byte[] pbStatus,
 				[Out] out uint pdwCount);
 		#endregion
 		#region CAN-Bus Monitoring
@@ -1327,7 +1327,7 @@ public static class SlCan
                 if (DeviceGetProperty(hDevice, SlCan.PROPERTY_INDEX_SERIAL) == serial)
                     return hDevice;
             }
-            return new IntPtr(INVALID_HANDLE_VALUE);
+            return new IntPtr(unchecked((int)INVALID_HANDLE_VALUE));
         }
 		#endregion
 	#endregion Functions

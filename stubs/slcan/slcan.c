@@ -85,7 +85,7 @@ int SlCan_DeviceWriteMessages(void *hDevice, Message *pMsg, uint32_t dwCount, ui
 {
     const char *path = getenv("SLCAN_TX");
     FILE *f;
-    *pbStatus = 0;
+    memset(pbStatus, 0, dwCount);
     if (!IsAdapter(hDevice) || !opened || !path || !(f = fopen(path, "a"))) return 0;
     for (uint32_t i = 0; i < dwCount; i++) {
         const Message *m = &pMsg[i];

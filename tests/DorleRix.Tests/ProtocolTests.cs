@@ -93,9 +93,19 @@ namespace DorleRix.Tests
             SlCan.Event rx = new SlCan.Event { EventType = (byte)SlCan.EventType.ET_RX, Info = 0x01, ID = 0x2444AC, DataCount = 3, Data0 = 0x02, Data1 = 0x00, Data2 = 0x20 };
             Assert.Equal("EXT ID:002444AC ,DLC:3, DATA: 02 00 20", Helpers.EventValueToString(rx));
 
+            rx.TimeStampLo = 3723004005; // 1 h 2 min 3 s 4 ms 5 us
+            Assert.StartsWith("1:02:003.004.005   ,CAN_0 , EXT ID:002444AC", Helpers.RxEventToString(rx, 0));
+
             rx.Info = 0x02;
             rx.ID = 0x123;
             Assert.Equal("STD ID:123 ,DLC:3, RTR", Helpers.EventValueToString(rx));
+        }
+
+        [Fact]
+        public void ParsedFrameIsWrittenBackAsTheSameExtendedFrame()
+        {
+            const string line = "EXT ID:002444AC ,DLC:3, DATA: 02 00 20";
+            Assert.Equal(line, Helpers.EventValueToString(new CanFrame(line).ToCanEvent()));
         }
 
         [Fact]
