@@ -31,7 +31,7 @@ namespace GarlaNo
         Stopwatch sw = new Stopwatch();
 
         public PowerBoardTerminal()
-            : base(0)
+            : base(Consts.PowerBoardId)
         {
             sw.Reset();
             sw.Start();
@@ -44,7 +44,7 @@ namespace GarlaNo
 
             for (uint i = 0; i < count; i++)
             {
-                if (evt[i].EventType == 0x0F)
+                if (evt[i].EventType == SlCan.EVT_STAMP_INC)
                 {
                     Globals.TimeStamps[id] = evt[i].TimeStamp;
                 }
@@ -52,7 +52,7 @@ namespace GarlaNo
                 TorlanoProtocol.CommandType cmd;
                 byte[] data;
 
-                if (evt[i].EventType != 0x00)
+                if (evt[i].EventType != SlCan.EVT_TYPE_RX)
                 {
                     parseErrors[i] = addErrors[i] = TorlanoProtocol.ParseError.Good;
                     continue;
@@ -299,7 +299,7 @@ namespace GarlaNo
             for (uint i = 0; i < count; i++)
             {
                 string line = "";
-                if (evt[i].EventType == 0x00)
+                if (evt[i].EventType == SlCan.EVT_TYPE_RX)
                 {
                     line = "RX," + Helpers.RxEventToString(evt[i], id);
                 }

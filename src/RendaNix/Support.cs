@@ -11,9 +11,9 @@ namespace RendaNix
     class CanFrame
     {     
         public UInt32 ID;
-        public Byte Info = 1;
+        public Byte Info = SlCan.MES_INFO_EXT;
         public Byte? DataCount = null;
-        public Byte[] Data = new Byte[8];
+        public Byte[] Data = new Byte[Consts.CANFramePayloadLength];
 
         /// <summary>
         /// Extended Frame marker
@@ -60,7 +60,7 @@ namespace RendaNix
 
             index += data.Length;
 
-            for (int i = 0; i < 8; i++)
+            for (int i = 0; i < Consts.CANFramePayloadLength; i++)
             {
                 while (index < str.Length && str[index] == ' ')
                 {
@@ -103,7 +103,7 @@ namespace RendaNix
 
             res.ID = ID;
             res.Info = Info;
-            res.EventType = 0;
+            res.EventType = SlCan.EVT_TYPE_RX;
             res.DataCount = (byte)DataCount;
 
             switch (res.DataCount)
@@ -266,7 +266,7 @@ namespace RendaNix
         {
             return new SlCan.Message()
             {
-                Info = 0x01
+                Info = SlCan.MES_INFO_EXT
             };
         }
 
@@ -369,7 +369,7 @@ namespace RendaNix
                 case (byte)SlCan.EventType.ET_RX:
                 case (byte)SlCan.EventType.ET_TX_ABORT:
 
-                    if ((evt.Info & 0x01) > 0)
+                    if ((evt.Info & SlCan.MES_INFO_EXT) > 0)
                     {
                         str = string.Format("EXT ID:{0:X8}", evt.ID); // Extended frame
                     }
@@ -380,7 +380,7 @@ namespace RendaNix
 
                     str = string.Format("{0:s} ,DLC:{1:d1},", str, evt.DataCount); // DLC and RTR flag
 
-                    if ((evt.Info & 0x02) > 0)
+                    if ((evt.Info & SlCan.MES_INFO_RTR) > 0)
                     {
                         str = string.Format("{0:s} RTR", str);
                     }

@@ -24,7 +24,7 @@ namespace RendaNix
 
         public ParseError AddIncomingFrame(SlCan.Event evt)
         {
-            if (evt.EventType != 0)
+            if (evt.EventType != SlCan.EVT_TYPE_RX)
             {
                 return ParseError.Bad;
             }
@@ -48,7 +48,7 @@ namespace RendaNix
             
             byte[] tmp = new byte[evt.DataCount];
 
-            if (evt.DataCount <= 8)
+            if (evt.DataCount <= Consts.CANFramePayloadLength)
             {
                 if (evt.DataCount > 7) tmp[7] = evt.Data7;
                 if (evt.DataCount > 6) tmp[6] = evt.Data6;
@@ -146,7 +146,7 @@ namespace RendaNix
             if (dataSize > 0)
                 _buffer.CopyTo(5, data, 0, data.Length);
 
-            _buffer.RemoveRange(0, 6 + dataSize);
+            _buffer.RemoveRange(0, MIN_FRAME_SIZE + dataSize);
 
 
 
@@ -179,11 +179,11 @@ namespace RendaNix
             SlCan.Message answer = new SlCan.Message();
 
             answer.ID = _destinationID;
-            answer.Info = 1;
-            answer.DataCount = 6;
-            answer.Data0 = 0x02;
+            answer.Info = SlCan.MES_INFO_EXT;
+            answer.DataCount = MIN_FRAME_SIZE;
+            answer.Data0 = STX;
             answer.Data1 = 0;
-            answer.Data2 = 1;
+            answer.Data2 = (byte)CommandType.Quitance;
             answer.Data3 = 0;
             answer.Data4 = (byte)cmd;
             answer.Data5 = (byte)(0 ^ answer.Data0 ^ answer.Data1 ^ answer.Data2 ^ answer.Data3 ^ answer.Data4);
@@ -195,11 +195,11 @@ namespace RendaNix
         {
             List<SlCan.Message> answer = new List<SlCan.Message>();           
           
-            byte[] cmdData = new byte[6 + data.Length];
+            byte[] cmdData = new byte[MIN_FRAME_SIZE + data.Length];
 
             Array.Clear(cmdData, 0, cmdData.Length);
 
-            cmdData[0] = 0x02;
+            cmdData[0] = STX;
             cmdData[1] = 0x00;
             cmdData[2] = (byte)cmd;
             cmdData[3] = 0x00;
@@ -224,7 +224,7 @@ namespace RendaNix
 
             while (offset < cmdData.Length)
             {
-                byte count = 8;
+                byte count = Consts.CANFramePayloadLength;
                 if (cmdData.Length - offset < count)
                 {
                     count = (byte)(cmdData.Length - offset);
@@ -248,11 +248,11 @@ namespace RendaNix
             SlCan.Message answer = new SlCan.Message();
 
             answer.ID = _destinationID;
-            answer.Info = 1;
-            answer.DataCount = 6;
-            answer.Data0 = 0x02;
+            answer.Info = SlCan.MES_INFO_EXT;
+            answer.DataCount = MIN_FRAME_SIZE;
+            answer.Data0 = STX;
             answer.Data1 = 0;
-            answer.Data2 = 0x3a;
+            answer.Data2 = (byte)CommandType.Command_3A;
             answer.Data3 = 0;
             answer.Data4 = 0;
             answer.Data5 = (byte)(0 ^ answer.Data0 ^ answer.Data1 ^ answer.Data2 ^ answer.Data3 ^ answer.Data4);

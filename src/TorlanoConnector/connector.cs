@@ -36,7 +36,7 @@ namespace DorleRix
         /// </summary>
         public void Initialize()
         {
-            Globals.SwCanTraffic[0] = new System.Diagnostics.Stopwatch();
+            Globals.SwCanTraffic[Consts.PowerBoardId] = new System.Diagnostics.Stopwatch();
             Logger.Start("DorleRix.log");
             SlCan.Load(dCallBack, dListCallBack);
         }
@@ -199,7 +199,7 @@ namespace DorleRix
                     SlCan.DeviceGetCapabilities(Globals.hDevices[Consts.PowerBoardId], out apc);
 
                     SlCan.BitRate abr = new SlCan.BitRate();
-                    abr.BRP = 0x8002;
+                    abr.BRP = SlCan.BR_CIA_500K;
                     SlCan.DeviceSetBitRate(Globals.hDevices[Consts.PowerBoardId], ref abr);
 
                     // Set TX timeout.
