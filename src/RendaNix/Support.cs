@@ -88,7 +88,7 @@ namespace RendaNix
 
             while (str.Length > end && str[end] == ' ') end++;
 
-            while (str.Length > end && str[end] != ' ' && str[end] != ',' && str[end] != ' ') end++;
+            while (str.Length > end && str[end] != ' ' && str[end] != ',') end++;
 
             return end - pos;
         }
@@ -587,14 +587,14 @@ namespace RendaNix
 
         internal static string RxEventToString(SlCan.Event evt, int canId)
         {
-            return TimeStampToString(Globals.TimeStamps[canId] + (ulong)evt.TimeStampLo) +
+            return TimeStampToString(Globals.TimeStamps[canId] + evt.TimeStampLo) +
                 "   " + ",CAN_" + canId.ToString() + " , " + EventValueToString(evt);
         }
 
         internal static string AnyEventToString(SlCan.Event evt, int canId)
         {
             return EventTypeToString(evt.EventType) + " " +
-                TimeStampToString(Globals.TimeStamps[canId] + (ulong)evt.TimeStampLo) +
+                TimeStampToString(Globals.TimeStamps[canId] + evt.TimeStampLo) +
                 "   " + ",CAN_" + canId.ToString() + " , " + EventValueToString(evt);
         }
     }

@@ -39,7 +39,7 @@ namespace RendaNix
                 {
                     return ParseError.BadSequenceIncorrect;
                 }
-                if ((uint?)(_lastId + _idStep) != evt.ID)
+                if (_lastId + _idStep != evt.ID)
                 {
                     return ParseError.BadSequenceIncorrect;
                 }
@@ -123,16 +123,14 @@ namespace RendaNix
             }
 
 
-            byte[] checkSumm = new byte[5 + dataSize];
-            byte checkSumm2 = 0;
+            byte checkSum = 0;
 
             for (int i = 0; i < 5 + dataSize; i++)
             {
-                checkSumm[i] = _buffer[i];
-                checkSumm2 = (byte)(checkSumm2 ^ checkSumm[i]);
+                checkSum = (byte)(checkSum ^ _buffer[i]);
             }
             
-            if (checkSumm2 != _buffer[5 + dataSize])
+            if (checkSum != _buffer[5 + dataSize])
             {
                 _buffer.Clear();
                 return ParseError.BadFrameError;
@@ -215,7 +213,7 @@ namespace RendaNix
             }
                      
 
-            cmdData[cmdData.Length - 1] = (byte)(crc);
+            cmdData[cmdData.Length - 1] = crc;
 
 
             int offset = 0;

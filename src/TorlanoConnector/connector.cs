@@ -92,7 +92,7 @@ namespace DorleRix
                 case (uint)SlCan.DeviceCallBackOperation.CBO_DEVICE_ARRIVAL:
                     String sDevType = SlCan.DeviceGetProperty(hDevice, (uint)SlCan.DeviceProperty.DP_INFO_TYPE);
 
-                    if (sDevType.IndexOf("(" + 1.ToString() + ")") >= 0)
+                    if (sDevType.IndexOf("(1)") >= 0)
                     {
                         Globals.hDevices[Consts.PowerBoardId] = hDevice;
                     }
@@ -119,7 +119,6 @@ namespace DorleRix
         /// <param name="dwContextSize"></param>
         private static void DeviceListCallBack(IntPtr hDevice, uint dwIndex, IntPtr pContext, uint dwContextSize)
         {
-            int numDevice = (int)hDevice;
         }
 
         /// <summary>
@@ -211,12 +210,13 @@ namespace DorleRix
                     {
                         throw new Exception("DeviceSetMode error");
                     }
-                    Globals.CanThreads[Consts.PowerBoardId] = new GarlaNo.PowerBoardTerminal();
+                    GarlaNo.PowerBoardTerminal powerBoard = new GarlaNo.PowerBoardTerminal();
+                    Globals.CanThreads[Consts.PowerBoardId] = powerBoard;
 
-                    ((GarlaNo.PowerBoardTerminal)Globals.CanThreads[Consts.PowerBoardId]).SetLcdHandler(HandleLcdLine);
-                    ((GarlaNo.PowerBoardTerminal)Globals.CanThreads[Consts.PowerBoardId]).SetRebootHandler(HandleReboot);
-                    ((GarlaNo.PowerBoardTerminal)Globals.CanThreads[Consts.PowerBoardId]).SetButtonLightsHandler(HandleButtonLights);
-                    ((GarlaNo.PowerBoardTerminal)Globals.CanThreads[Consts.PowerBoardId]).SetLogHandler(Logger.WriteLine);
+                    powerBoard.SetLcdHandler(HandleLcdLine);
+                    powerBoard.SetRebootHandler(HandleReboot);
+                    powerBoard.SetButtonLightsHandler(HandleButtonLights);
+                    powerBoard.SetLogHandler(Logger.WriteLine);
 
                     System.Threading.ThreadPool.QueueUserWorkItem(ReadEventsPowerBoard);
 
