@@ -113,8 +113,8 @@ namespace GarlaNo
                             }
 
 
-                            byte[] data2 = new byte[data.Length - 12];
-                            if (data2.Length == 0)
+                            byte[] textBytes = new byte[data.Length - 12];
+                            if (textBytes.Length == 0)
                             {
                                 LogString("(20) LCD = (warning , empty data", data);                                
                             }
@@ -123,9 +123,9 @@ namespace GarlaNo
                                 LogString("(20) LCD =", data);
                             }
 
-                            Array.Copy(data, 12, data2, 0, data2.Length);
+                            Array.Copy(data, 12, textBytes, 0, textBytes.Length);
 
-                            string text = TorlanoUIInterractTerminal.TorlanoFont.TranslateBytes(data2);
+                            string text = TorlanoUIInterractTerminal.TorlanoFont.TranslateBytes(textBytes);
                             if (text.Length == 0)
                             {
                                 LogString("(20) LCD = (warning , empty string", data);

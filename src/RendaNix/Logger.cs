@@ -11,11 +11,11 @@ namespace RendaNix
         private static StreamWriter _filePowerBoard;
         private static StreamWriter _fileUIBoard;
 
-        internal static void Start(string text)
+        internal static void Start(string fileName)
         {
-            _file = new StreamWriter(text);
-            _filePowerBoard = new StreamWriter(text + _powerBoardSuffix);
-            _fileUIBoard = new StreamWriter(text + _uiBoardSuffix);
+            _file = new StreamWriter(fileName);
+            _filePowerBoard = new StreamWriter(fileName + _powerBoardSuffix);
+            _fileUIBoard = new StreamWriter(fileName + _uiBoardSuffix);
         }
 
         internal static void Stop()
@@ -45,35 +45,35 @@ namespace RendaNix
             }
         }
 
-        internal static void WriteLine(string tmp)
+        internal static void WriteLine(string text)
         {
             if (_file != null)
             {
                 lock (_file)
                 {
-                    _file.WriteLine(tmp);
+                    _file.WriteLine(text);
                 }
             }
         }
 
-        internal static void WriteLinePowerBoard(string tmp)
+        internal static void WriteLinePowerBoard(string text)
         {
             if (_filePowerBoard != null)
             {
                 lock (_filePowerBoard)
                 {
-                    _filePowerBoard.WriteLine(tmp);
+                    _filePowerBoard.WriteLine(text);
                 }
             }
         }
 
-        internal static void WriteLineUIBoard(string tmp)
+        internal static void WriteLineUIBoard(string text)
         {
             if (_fileUIBoard != null)
             {
                 lock (_fileUIBoard)
                 {
-                    _fileUIBoard.WriteLine(tmp);
+                    _fileUIBoard.WriteLine(text);
                 }
             }
         }

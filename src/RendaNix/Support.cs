@@ -77,7 +77,7 @@ namespace RendaNix
         }
 
         /// <summary>
-        /// Teturns the end position of current data frame.
+        /// Returns the end position of current data frame.
         /// </summary>
         /// <param name="str">CanFrame as a string.</param>
         /// <param name="pos">Data start index.</param>
@@ -206,7 +206,7 @@ namespace RendaNix
     class Helpers
     {
         /// <summary>
-        /// Searches for a given event cst in a CanFrame list.
+        /// Searches for a given event in a CanFrame list.
         /// </summary>
         /// <param name="list">CanFrame list.</param>
         /// <param name="evt">CanEvent.</param>

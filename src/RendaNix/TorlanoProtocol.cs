@@ -46,21 +46,21 @@ namespace RendaNix
             }
 
             
-            byte[] tmp = new byte[evt.DataCount];
+            byte[] frameData = new byte[evt.DataCount];
 
             if (evt.DataCount <= Consts.CANFramePayloadLength)
             {
-                if (evt.DataCount > 7) tmp[7] = evt.Data7;
-                if (evt.DataCount > 6) tmp[6] = evt.Data6;
-                if (evt.DataCount > 5) tmp[5] = evt.Data5;
-                if (evt.DataCount > 4) tmp[4] = evt.Data4;
-                if (evt.DataCount > 3) tmp[3] = evt.Data3;
-                if (evt.DataCount > 2) tmp[2] = evt.Data2;
-                if (evt.DataCount > 1) tmp[1] = evt.Data1;
-                if (evt.DataCount > 0) tmp[0] = evt.Data0;
+                if (evt.DataCount > 7) frameData[7] = evt.Data7;
+                if (evt.DataCount > 6) frameData[6] = evt.Data6;
+                if (evt.DataCount > 5) frameData[5] = evt.Data5;
+                if (evt.DataCount > 4) frameData[4] = evt.Data4;
+                if (evt.DataCount > 3) frameData[3] = evt.Data3;
+                if (evt.DataCount > 2) frameData[2] = evt.Data2;
+                if (evt.DataCount > 1) frameData[1] = evt.Data1;
+                if (evt.DataCount > 0) frameData[0] = evt.Data0;
             }
 
-            _buffer.AddRange(tmp);
+            _buffer.AddRange(frameData);
 
             _lastId = evt.ID;
 

@@ -25,7 +25,7 @@ namespace RendaNix
 
         private void ThreadMain()
         {
-            List<SlCan.Message> pko = new List<SlCan.Message>();
+            List<SlCan.Message> pendingFrames = new List<SlCan.Message>();
 
             while (!_terminated)
             {
@@ -33,23 +33,23 @@ namespace RendaNix
                 {
                     if (this._outCanFrames.Count > 0 && Globals.State == MachineState.IdlePause)
                     {
-                        pko.AddRange(this._outCanFrames);
+                        pendingFrames.AddRange(this._outCanFrames);
                         this._outCanFrames.Clear();
                         continue;
                     }
                 }
 
-                if (pko.Count > 0)
+                if (pendingFrames.Count > 0)
                 {
-                    Byte[] Result = new Byte[pko.Count];
-                    if (SlCan.DeviceWriteMessages(Globals.hDevices[this.id], pko.ToArray(), (uint)pko.Count, Result) == false || Array.Exists(Result, r => r != 0))
+                    Byte[] status = new Byte[pendingFrames.Count];
+                    if (SlCan.DeviceWriteMessages(Globals.hDevices[this.id], pendingFrames.ToArray(), (uint)pendingFrames.Count, status) == false || Array.Exists(status, r => r != 0))
                     {
                         Thread.Sleep(50);
-                        SlCan.DeviceWriteMessages(Globals.hDevices[this.id], pko.ToArray(), (uint)pko.Count, Result);
+                        SlCan.DeviceWriteMessages(Globals.hDevices[this.id], pendingFrames.ToArray(), (uint)pendingFrames.Count, status);
                     }
 
-                    this.TraceTx(pko.ToArray(), (uint)pko.Count);
-                    pko.Clear();
+                    this.TraceTx(pendingFrames.ToArray(), (uint)pendingFrames.Count);
+                    pendingFrames.Clear();
                 }
 
                 Thread.Sleep(10);

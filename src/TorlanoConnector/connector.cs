@@ -42,7 +42,7 @@ namespace DorleRix
         }
 
         /// <summary>
-        /// Free SlCan resourcess.
+        /// Free SlCan resources.
         /// </summary>
         public void DeInitialize()
         {
@@ -194,15 +194,15 @@ namespace DorleRix
             {
                 if (SlCan.DeviceOpen(Globals.hDevices[Consts.PowerBoardId]))
                 {
-                    SlCan.Capability apc;
-                    SlCan.DeviceGetCapabilities(Globals.hDevices[Consts.PowerBoardId], out apc);
+                    SlCan.Capability capability;
+                    SlCan.DeviceGetCapabilities(Globals.hDevices[Consts.PowerBoardId], out capability);
 
-                    SlCan.BitRate abr = new SlCan.BitRate();
-                    abr.BRP = SlCan.BR_CIA_500K;
-                    SlCan.DeviceSetBitRate(Globals.hDevices[Consts.PowerBoardId], ref abr);
+                    SlCan.BitRate bitRate = new SlCan.BitRate();
+                    bitRate.BRP = SlCan.BR_CIA_500K;
+                    SlCan.DeviceSetBitRate(Globals.hDevices[Consts.PowerBoardId], ref bitRate);
 
                     // Set TX timeout.
-                    SlCan.DeviceSetEventLevel(Globals.hDevices[Consts.PowerBoardId], apc.bMaxEventLevel);
+                    SlCan.DeviceSetEventLevel(Globals.hDevices[Consts.PowerBoardId], capability.bMaxEventLevel);
                     SlCan.DeviceSetTXTimeOut(Globals.hDevices[Consts.PowerBoardId], 100);
 
                     // Set device in starting mode.
